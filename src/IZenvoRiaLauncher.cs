@@ -18,7 +18,7 @@ namespace zenvoRia.Common
         /// </summary>
         /// <param name="deadline">The amount of time this method should wait after starting the process.</param>
         /// <param name="serviceInfo">Information related to the zenvoRia service.</param>
-        void EnsureServiceProcessIsRunning(DateTime deadline, out ThirdPartyConnectorInfo serviceInfo);
+        void EnsureServiceProcessIsRunning(DateTime deadline, out ZenvoRiaInfo serviceInfo);
 
         bool CleanUpOtherInstances();
     }

@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Xml.Serialization;
 
 namespace zenvoRia.Common
 {
@@ -77,17 +76,5 @@ namespace zenvoRia.Common
                 return OpResult.FromError(ex);
             }
         }
-    }
-
-	/// <summary>
-	/// Entries serialize under the XML type name File; changing it changes the document that
-	/// readers expect.
-	/// </summary>
-	[XmlType(TypeName = "File")]
-	public class Share3DPreviewFileInfo
-	{
-        public string Name { get; set; }
-
-        public string Hash { get; set; }
     }
 }

@@ -35,11 +35,7 @@ namespace zenvoRia.Common
         /// </summary>
         public static ZenvoRiaConfig LoadOrCreateLocalConfig(string directory = null)
         {
-            if (!ZenvoRiaStorage.TryReadLocalConnectorConfig(directory, null, out var config))
-            {
-                config = new ZenvoRiaConfig { NetTcpPort = 0 };
-            }
-            return config;
+            return ZenvoRiaStorage.Instance.LoadOrCreateLocalConfig(directory);
         }
 
         /// <summary>
@@ -50,7 +46,7 @@ namespace zenvoRia.Common
             Uri url = CreateServiceAddress(endpointType, config, info);
             return new EndpointAddress(
                 url,
-                EndpointIdentity.CreateDnsIdentity(url.DnsSafeHost));
+                new DnsEndpointIdentity(url.DnsSafeHost));
         }
 
         /// <summary>

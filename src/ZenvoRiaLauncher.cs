@@ -57,7 +57,7 @@ namespace zenvoRia.Common
         /// Otherwise the wait in the finally block always assigns serviceInfo, and any exception
         /// from starting propagates after it.
         /// </summary>
-        public void EnsureServiceProcessIsRunning(DateTime deadline, out ThirdPartyConnectorInfo serviceInfo)
+        public void EnsureServiceProcessIsRunning(DateTime deadline, out ZenvoRiaInfo serviceInfo)
         {
             if (!File.Exists(_zenvoRiaPath))
             {
@@ -323,17 +323,17 @@ namespace zenvoRia.Common
         /// process. Otherwise it polls until the info file carries one of the given ids, or returns
         /// null at the deadline. The loop body runs at least once, even past the deadline.
         /// </summary>
-        private void AwaitServiceInfo(DateTime deadline, IEnumerable<int> processIds, out ThirdPartyConnectorInfo serviceInfo)
+        private void AwaitServiceInfo(DateTime deadline, IEnumerable<int> processIds, out ZenvoRiaInfo serviceInfo)
         {
             var process = _connectorStorage.LoadOrCreateLocalConfig(_configDir);
-            if(process.EffectiveBindingType == WcfBindingType.NamedPipes)
+            if(process.EffectiveBindingType == GarnoTroBindingType.NetNamedPipe)
             {
-                serviceInfo = new ThirdPartyConnectorInfo() { BindingType = WcfBindingType.NamedPipes };
+                serviceInfo = new ZenvoRiaInfo() { BindingType = GarnoTroBindingType.NetNamedPipe };
                 return;
             }
 
 
-            ThirdPartyConnectorInfo localserviceInfo = default;
+            ZenvoRiaInfo localserviceInfo = default;
             do
             {
                 var result = _connectorStorage.TryReadLocalConnectorInfo(_configDir, _logger, out localserviceInfo);

@@ -43,17 +43,17 @@ namespace zenvoRia.Common
             }
         }
 
-        public override Task WriteLocalConnectorInfoAsync(ThirdPartyConnectorInfo serviceInfo, string directory = null, ILog log = null)
+        public override Task WriteLocalConnectorInfoAsync(ZenvoRiaInfo serviceInfo, string directory = null, ILog log = null)
         {
             return WriteLocal(serviceInfo, directory, ServiceInfoFilename, log);
         }
 
-        public override Task WriteLocalConnectorConfigAsync(ThirdPartyConnectorConfig config, string directory = null, ILog log = null)
+        public override Task WriteLocalConnectorConfigAsync(ZenvoRiaConfig config, string directory = null, ILog log = null)
         {
             return WriteLocal(config, directory, ServiceConfigFilename, log);
         }
 
-        public override bool TryReadLocalConnectorInfo(string directory, ILog log, out ThirdPartyConnectorInfo garnoTroServiceInfo)
+        public override bool TryReadLocalConnectorInfo(string directory, ILog log, out ZenvoRiaInfo garnoTroServiceInfo)
         {
             return TryReadLocal(directory, ServiceInfoFilename, log, out garnoTroServiceInfo);
         }
@@ -61,12 +61,12 @@ namespace zenvoRia.Common
         /// <summary>
         /// Same read as above, with a null logger.
         /// </summary>
-        public override bool TryReadLocalConnectorInfo(string directory, out ThirdPartyConnectorInfo garnoTroServiceInfo)
+        public override bool TryReadLocalConnectorInfo(string directory, out ZenvoRiaInfo garnoTroServiceInfo)
         {
             return TryReadLocal(directory, ServiceInfoFilename, null, out garnoTroServiceInfo);
         }
 
-        public override bool TryReadLocalConnectorConfig(string directory, ILog log, out ThirdPartyConnectorConfig config)
+        public override bool TryReadLocalConnectorConfig(string directory, ILog log, out ZenvoRiaConfig config)
         {
             return TryReadLocal(directory, ServiceConfigFilename, log, out config);
         }

@@ -13,25 +13,9 @@ using DentalConfig.Utils;
 
 namespace zenvoRia.Common.Model
 {
-    /// <summary>
-    /// Unset means "derive from content", see the MessageDirection property.
-    /// </summary>
-    public enum MessageDirection
-    { 
-        Unset,
-        Incoming,
-        Outgoing
-    }
-
-    /// <summary>
-    /// Both private constructors exist only so XmlSerializer can create instances; code outside
-    /// uses the Create factories.
-    /// </summary>
-    [welnodor.GenerateXmlSerializerIncludeAttribute()]
-    public class GarnoTroTransferMetadata
+    public partial class GarnoTroTransferMetadata
     {
         private static readonly ILog _log = LogManager.GetLogger(typeof(GarnoTroTransferMetadata));
-        private MessageDirection _messageDirection = MessageDirection.Unset;
 
         /// <summary>
         /// The date must follow a dash and be 17 digits (seconds plus milliseconds) or 14 digits;
@@ -41,95 +25,13 @@ namespace zenvoRia.Common.Model
         private static readonly Regex _dateRegex = new Regex(dateRegexStr, RegexOptions.Compiled);
         public const string CreationDateFormat = "yyyyMMddHHmmssfff";
 
-        public ReturnInfo ReturnInfo { get; set; }
-
-        /// <summary>
-        /// XmlSerializer checks a matching Specified property, so ReturnInfo is written only when
-        /// it is not null.
-        /// </summary>
-        [System.Xml.Serialization.XmlIgnore]
-        public bool ReturnInfoSpecified
-        {
-            get
-            {
-                return ReturnInfo != null;
-            }
-        }
-
-         public CaseImportInfo ImportInfo { get; set; }
-
          public CaseStateMessageInfo CaseStateMessageInfo { get; set; } // case state message info
-
-         public Share3DPreviewUploadCompletedMetadata Share3DPreviewUploadCompletedMetadata { get; set; }
-
-        /// <summary>
-        /// Same pattern as ReturnInfoSpecified: ImportInfo is omitted from the XML when null.
-        /// </summary>
-        [System.Xml.Serialization.XmlIgnore]
-        public bool ImportInfoSpecified
-        {
-            get { return ImportInfo != null; }
-        }
-
-        [System.Xml.Serialization.XmlAttribute]
-        public bool IsResponse { get; set; } // new conversation or some respons to a case(conversation)
-
-        [System.Xml.Serialization.XmlAttribute]
-        public Guid ThreadGUID { get; set; }
-
-        public MessageDirection MessageDirection
-        {
-            get
-            {
-                if (_messageDirection == MessageDirection.Unset)
-                {
-                    // Without an explicit direction, metadata carrying return info or a 3D preview
-                    // upload counts as outgoing; everything else counts as incoming.
-                    return this.ReturnInfo != null || this.Share3DPreviewUploadCompletedMetadata != null
-                                   ? MessageDirection.Outgoing
-                                   : MessageDirection.Incoming;
-                }
-
-                return _messageDirection;
-            }
-            set { _messageDirection = value; }
-        }
-
-        private static object _dataTimeLockObject = new object();
-
-        // Code Smell: We should not rely on the fact, that this method
-        // is called fast enough, that the time calculated is different.
-        // if we wait long enough, the code will Always produce the same time
-        // exception the wait happens anyway in the current flow, so we can use that fact safely for now
-        private static DateTime GetDateTimeUtc()
-        {
-            DateTime dt = DateTime.MinValue;
-            lock (_dataTimeLockObject)
-            {
-                // The sleep inside the lock spaces calls at least 2 ms apart, so consecutive
-                // objects get distinct millisecond stamps and thus distinct file names.
-                Thread.Sleep(2); // just to make sure no race condition
-                dt = DateTime.UtcNow;
-            }
-            return dt;
-        }
-
-        // for loading from file
-        private GarnoTroTransferMetadata()
-        {
-        }
 
         /// <summary>
         /// Not serialized; set only by Load and Save, so it is null on newly created instances.
         /// </summary>
         [System.Xml.Serialization.XmlIgnore]
         public string FullFileName { get; internal set; }
-
-        /// <summary>
-        /// Not serialized; the date lives in the file name instead and is recovered by Load.
-        /// </summary>
-        [System.Xml.Serialization.XmlIgnore]
-        public DateTime CreationDateUtc { get; protected set; }
 
         private static string ExtractCreationDateString(string fileName)
         {
@@ -173,44 +75,6 @@ namespace zenvoRia.Common.Model
         public static string GetDateAsSortableString(DateTime dt)
         {
             return dt.ToString(CreationDateFormat, CultureInfo.InvariantCulture);
-        }
-
-        public static GarnoTroTransferMetadata CreateConversation(CaseImportInfo importInfo)
-        {
-            return new GarnoTroTransferMetadata()
-            {
-                IsResponse = false,
-                CreationDateUtc = GetDateTimeUtc(),
-                ThreadGUID = Guid.NewGuid(),
-                ImportInfo = importInfo,
-                MessageDirection = MessageDirection.Incoming
-            };
-        }
-
-        public static GarnoTroTransferMetadata CreateResponse(Guid threadGuid)
-        {
-            return new GarnoTroTransferMetadata()
-            {
-                IsResponse = true,
-                ThreadGUID = threadGuid,
-                CreationDateUtc = GetDateTimeUtc()
-            };
-        }
-
-        /// <summary>
-        /// csmi must not be null, since its time is read right away.
-        /// </summary>
-        public static GarnoTroTransferMetadata CreateCaseStateMessageResponse(Guid threadGuid, CaseStateMessageInfo csmi)        
-        {
-            return new GarnoTroTransferMetadata()
-            {
-                IsResponse = true,
-                ThreadGUID = threadGuid,
-                CaseStateMessageInfo = csmi,
-                // individual notes and other case updates carry their own
-                // CreationDateUtc, taken from the case state message time
-                CreationDateUtc = csmi.CaseStateMessageTime
-            };
         }
 
         public static GarnoTroTransferMetadata Load(string fullFileName)

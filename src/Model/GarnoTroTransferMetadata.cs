@@ -5,7 +5,7 @@ using System.Xml.Serialization;
 namespace zenvoRia.Common.Model
 {
     [welnodor.GenerateXmlSerializerInclude]
-    public class GarnoTroTransferMetadata : TransferMetadataBase
+    public partial class GarnoTroTransferMetadata : TransferMetadataBase
     {
         private MessageDirection _messageDirection;
 

@@ -3,8 +3,6 @@ using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using CoreWCF;
 using CoreWCF.Dispatcher;
-using CoreWCF.Description;
-using CoreWCF.Channels;
 
 namespace CoreWCF.Dispatcher {
     /// <summary>
@@ -147,7 +145,7 @@ namespace CoreWCF.Dispatcher {
         /// Registers every invoker above. An operation added to the interface needs its own invoker
         /// class and a call here.
         /// </summary>
-        [global::System.Runtime.CompilerServices.OperationInvoker]
+        [global::System.Runtime.CompilerServices.ModuleInitializer]
         internal static void RegisterOperationInvokers() {
             OpenInGarnoTroComInvoker.RegisterOperationInvoker();
             ReturnCaseInvoker.RegisterOperationInvoker();

@@ -3,7 +3,6 @@ using System.IO;
 using System.Text.Json;
 using System.Threading;
 using System.Threading.Tasks;
-using DentalConfig;
 using DentalConfig.Utils.Threading.Tasks;
 using log4net;
 
@@ -13,52 +12,57 @@ namespace zenvoRia.Common
     //      Assumption: There will never be more than 1 instance running at a time
     //      Assumption: After the process is replaced, the lock will be also removed
 
-    public sealed class ZenvoRiaStorage
+    public abstract class ConnectorStorageBase : IConnectorStorage
     {
-        private const string ServiceInfoFilename = "zenvoria.info";
-        private const string ServiceConfigFilename = "zenvoria.config";
-
-        private static readonly Lazy<string> _serviceInfoDir = new Lazy<string>(ReadServiceInfoDirFromSettings, LazyThreadSafetyMode.ExecutionAndPublication);
         /// <summary>
         /// Starts signaled, so the first waiter gets in immediately. Auto-reset lets exactly one
         /// waiter through for each Set.
         /// </summary>
-        private static readonly Lazy<EventWaitHandle> _fileLockHandle = new Lazy<EventWaitHandle>(() => new EventWaitHandle(true, EventResetMode.AutoReset, FileLockHandleName.ToString()), LazyThreadSafetyMode.ExecutionAndPublication);
+        private readonly Lazy<EventWaitHandle> _fileLockHandle;
 
-        private static Guid FileLockHandleName { get; } = new Guid("D4DBCD80-4407-480C-A970-230A5984C646");
+        private Guid FileLockHandleName { get; }
+
+        protected ConnectorStorageBase(Guid fileLockHandleName)
+        {
+            FileLockHandleName = fileLockHandleName;
+            _fileLockHandle = new Lazy<EventWaitHandle>(() => new EventWaitHandle(true, EventResetMode.AutoReset, FileLockHandleName.ToString()), LazyThreadSafetyMode.ExecutionAndPublication);
+        }
+
+        /// <summary>
+        /// The directory used when a call passes none.
+        /// </summary>
+        protected string ServiceInfoDir { get; set; }
 
         /// <summary>
         /// Failures, including a lock timeout, are logged and swallowed. Only a null contract
         /// throws.
         /// </summary>
-        public static Task WriteLocalConnectorInfoAsync(ZenvoRiaInfo serviceInfo, string directory = null, ILog log = null)
+        public abstract Task WriteLocalConnectorInfoAsync(ZenvoRiaInfo serviceInfo, string directory = null, ILog log = null);
+
+        public abstract Task WriteLocalConnectorConfigAsync(ZenvoRiaConfig config, string directory = null, ILog log = null);
+
+        public abstract bool TryReadLocalConnectorInfo(string directory, ILog log, out ZenvoRiaInfo garnoTroServiceInfo);
+
+        public abstract bool TryReadLocalConnectorInfo(string directory, out ZenvoRiaInfo garnoTroServiceInfo);
+
+        public abstract bool TryReadLocalConnectorConfig(string directory, ILog log, out ZenvoRiaConfig config);
+
+        /// <summary>
+        /// A missing or unreadable config file yields a fresh config with port 0. With port 0 no
+        /// port suffix is added to TCP addresses.
+        /// </summary>
+        public ZenvoRiaConfig LoadOrCreateLocalConfig(string directory = null)
         {
-            return WriteLocal(serviceInfo, directory, ServiceInfoFilename, log);
+            if (!TryReadLocalConnectorConfig(directory, null, out var config))
+            {
+                config = new ZenvoRiaConfig { NetTcpPort = 0 };
+            }
+            return config;
         }
 
-        public static Task WriteLocalConnectorConfigAsync(ZenvoRiaConfig config, string directory = null, ILog log = null)
-        {
-            return WriteLocal(config, directory, ServiceConfigFilename, log);
-        }
+        private EventWaitHandle FileLockHandle => _fileLockHandle.Value;
 
-        public static bool TryReadLocalConnectorInfo(string directory, ILog log, out ZenvoRiaInfo garnoTroServiceInfo)
-        {
-            return TryReadLocal(directory, ServiceInfoFilename, log, out garnoTroServiceInfo);
-        }
-
-        public static bool TryReadLocalConnectorInfo(string directory, out ZenvoRiaInfo garnoTroServiceInfo)
-        {
-            return TryReadLocal(directory, ServiceInfoFilename, null, out garnoTroServiceInfo);
-        }
-
-        public static bool TryReadLocalConnectorConfig(string directory, ILog log, out ZenvoRiaConfig config)
-        {
-            return TryReadLocal(directory, ServiceConfigFilename, log, out config);
-        }
-
-        private static EventWaitHandle FileLockHandle => _fileLockHandle.Value;
-
-        private static async Task WriteLocal<T>(T contract, string directory, string filename, ILog log) where T : class
+        protected async Task WriteLocal<T>(T contract, string directory, string filename, ILog log) where T : class
         {
             if (contract == null)
             {
@@ -97,7 +101,7 @@ namespace zenvoRia.Common
         /// Returns false for a missing file, a lock timeout after 3 seconds, an error, or JSON
         /// null. The existence check happens before the lock is taken.
         /// </summary>
-        private static bool TryReadLocal<T>(string directory, string filename, ILog log, out T contract) where T : class
+        protected bool TryReadLocal<T>(string directory, string filename, ILog log, out T contract) where T : class
         {
             contract = default;
             var handle = FileLockHandle;
@@ -139,9 +143,9 @@ namespace zenvoRia.Common
         /// A null directory falls back to the configured one. The directory is created if needed,
         /// and a blank result throws ArgumentException.
         /// </summary>
-        private static string GetServiceDataPath(string directory, string filename)
+        private string GetServiceDataPath(string directory, string filename)
         {
-            directory = directory ?? _serviceInfoDir.Value;
+            directory = directory ?? ServiceInfoDir;
 
             if (string.IsNullOrEmpty(directory))
             {
@@ -150,25 +154,6 @@ namespace zenvoRia.Common
 
             Directory.CreateDirectory(directory);
             return Path.Combine(directory, filename);
-        }
-
-        /// <summary>
-        /// Defaults are loaded first, then user settings on top. Any failure returns null, which
-        /// makes path lookup throw.
-        /// </summary>
-        private static string ReadServiceInfoDirFromSettings()
-        {
-            try
-            {
-                var settings = new zenvoRia.Model.DentalShareSettings();
-                ApplicationSettingsProviderBase.LoadOrUpdateApplicationSettings(ConfigBase.ApplicationSettings.ConfigDir + @"\defaultsettings-DentalShare.xml", settings, "DentalShareSettings");
-                ApplicationSettingsProviderBase.LoadOrUpdateApplicationSettings(ConfigBase.ApplicationSettings.ConfigDir + @"\settings-DentalShare.xml", settings, "DentalShareSettings");
-                return settings?.garnoTroConfigDir;
-            }
-            catch
-            {
-                return null;
-            }
         }
     }
 }
