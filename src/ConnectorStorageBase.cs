@@ -16,7 +16,8 @@ namespace zenvoRia.Common
     {
         /// <summary>
         /// Starts signaled, so the first waiter gets in immediately. Auto-reset lets exactly one
-        /// waiter through for each Set.
+        /// waiter through for each Set. Named handles exist on Windows only: elsewhere the lock holds
+        /// within the process, and FileShare.None keeps other processes out of the file.
         /// </summary>
         private readonly Lazy<EventWaitHandle> _fileLockHandle;
 
@@ -25,7 +26,7 @@ namespace zenvoRia.Common
         protected ConnectorStorageBase(Guid fileLockHandleName)
         {
             FileLockHandleName = fileLockHandleName;
-            _fileLockHandle = new Lazy<EventWaitHandle>(() => new EventWaitHandle(true, EventResetMode.AutoReset, FileLockHandleName.ToString()), LazyThreadSafetyMode.ExecutionAndPublication);
+            _fileLockHandle = new Lazy<EventWaitHandle>(() => new EventWaitHandle(true, EventResetMode.AutoReset, OperatingSystem.IsWindows() ? FileLockHandleName.ToString() : null), LazyThreadSafetyMode.ExecutionAndPublication);
         }
 
         /// <summary>
