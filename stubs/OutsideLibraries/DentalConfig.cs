@@ -30,7 +30,7 @@ namespace DentalConfig
 
     public class OpResult
     {
-        public bool Success { get; set; } = true;
+        public bool Success { get; private set; } = true;
 
         public List<Exception> Errors { get; } = new List<Exception>();
 

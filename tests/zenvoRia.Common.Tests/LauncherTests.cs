@@ -125,7 +125,7 @@ namespace zenvoRia.Common.Tests
             var pipes = Ensure(Launcher(), 0);
 
             Assert.Equal(GarnoTroBindingType.NetNamedPipe, pipes.BindingType);
-            Assert.Null(pipes.ProcessId);
+            Assert.Equal((null, null, null), (pipes.ProcessId, pipes.ProcessPath, pipes.ServicePort));
 
             Assert.Null(Ensure(Launcher(configDir: Path.Combine(_root, "elsewhere")), 1));
         }
