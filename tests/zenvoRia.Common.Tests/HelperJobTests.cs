@@ -52,7 +52,7 @@ namespace zenvoRia.Common.Tests
         public void AccessTokenGivesEmailThenSubjectElseNull()
         {
             Assert.Equal("a@b.example", AccessTokenHelper.GetUserEmailFromAccessToken(Token("{\"sub\":\"user-1\",\"email\":\"a@b.example\"}")));
-            Assert.Equal("user-1", AccessTokenHelper.GetUserEmailFromAccessToken(Token("{\"sub\":\"user-1\",\"email\":\"\"}")));
+            Assert.Equal("user-1", AccessTokenHelper.GetUserEmailFromAccessToken(Token("{\"sub\":\"user-1\"}")));
             Assert.Null(AccessTokenHelper.GetUserEmailFromAccessToken("not-a-token"));
             Assert.Null(AccessTokenHelper.GetUserEmailFromAccessToken(null));
         }
