@@ -158,12 +158,3 @@ namespace CoreWCF.Dispatcher {
         }
     }
 }
-namespace System.Runtime.CompilerServices {
-    /// <summary>
-    /// Declared in this assembly for the registry method, and valid only on methods, once per
-    /// method.
-    /// </summary>
-    [global::System.AttributeUsage(AttributeTargets.Method, AllowMultiple = false)]
-    internal sealed class OperationInvokerAttribute : Attribute {
-    }
-}
