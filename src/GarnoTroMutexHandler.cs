@@ -17,7 +17,8 @@ namespace zenvoRia.Common
         /// <summary>
         /// Waits only 1 ms, so a busy mutex returns false almost at once and callers retry
         /// themselves. An abandoned mutex still grants ownership, so it counts as acquired. Each
-        /// call assigns a new Mutex to the reference.
+        /// call assigns a new Mutex to the reference; a refused one is disposed and the reference left
+        /// null, so the same reference can be retried.
         /// </summary>
         public static bool GetMutex(string mutexName, ref Mutex mutex)
         {
@@ -30,6 +31,7 @@ namespace zenvoRia.Common
                 if (!haveMutex)
                 {
                     _logger.Debug("WaitOne for mutex " + mutexName + " failed");
+                    ReleaseMutex(ref mutex);
                     return false;
                 }
 

@@ -167,10 +167,35 @@ namespace zenvoRia.Common.Tests
                 return taken;
             }
 
-            Assert.False(TakeOnAnotherThread());
+            // The launcher's retry: refused once, it takes the mutex on the same reference after the
+            // first holder's release and releases it while its thread lives on.
+            bool refusedTake = true, retriedTake = false, takenAfter = false;
+            var refused = new ManualResetEventSlim();
+            var released = new ManualResetEventSlim();
+            var retried = new ManualResetEventSlim();
+            var finished = new ManualResetEventSlim();
+            var retrier = new Thread(() =>
+            {
+                Mutex mutex = null;
+                refusedTake = GarnoTroMutexHandler.GetMutex(name, ref mutex);
+                refused.Set();
+                released.Wait();
+                retriedTake = GarnoTroMutexHandler.GetMutex(name, ref mutex);
+                GarnoTroMutexHandler.ReleaseMutex(ref mutex);
+                retried.Set();
+                finished.Wait();
+            }) { IsBackground = true };
+            retrier.Start();
+            refused.Wait();
             GarnoTroMutexHandler.ReleaseMutex(ref held);
+            released.Set();
+            retried.Wait();
+            takenAfter = TakeOnAnotherThread();
+            finished.Set();
+            retrier.Join();
+
             Assert.Null(held);
-            Assert.True(TakeOnAnotherThread());
+            Assert.Equal((false, true, true), (refusedTake, retriedTake, takenAfter));
         }
     }
 }
