@@ -169,7 +169,7 @@ namespace zenvoRia.Common.Tests
 
             // The launcher's retry: refused once, it takes the mutex on the same reference after the
             // first holder's release and releases it while its thread lives on.
-            bool refusedTake = true, retriedTake = false, takenAfter = false;
+            bool refusedTake = true, retriedTake = false;
             var refused = new ManualResetEventSlim();
             var released = new ManualResetEventSlim();
             var retried = new ManualResetEventSlim();
@@ -190,7 +190,7 @@ namespace zenvoRia.Common.Tests
             GarnoTroMutexHandler.ReleaseMutex(ref held);
             released.Set();
             retried.Wait();
-            takenAfter = TakeOnAnotherThread();
+            var takenAfter = TakeOnAnotherThread();
             finished.Set();
             retrier.Join();
 
