@@ -71,12 +71,14 @@ namespace zenvoRia.Common
             }
 
             var handle = FileLockHandle;
+            var locked = false;
             try
             {
                 var path = GetServiceDataPath(directory, filename);
 
                 // wait until we can acquire the lock (immediately, should be always obtained!)
-                if (!await handle.WaitOneAsync(TimeSpan.FromSeconds(5)))
+                locked = await handle.WaitOneAsync(TimeSpan.FromSeconds(5));
+                if (!locked)
                 {
                     log?.Warn($"Failed to obtain a lock for the service-config file at '{path}'. The service-config cannot be written.");
                     return;
@@ -94,7 +96,11 @@ namespace zenvoRia.Common
             }
             finally
             {
-                handle.Set();
+                // Only a taken lock is handed on; a failed wait leaves the holder's exclusion alone.
+                if (locked)
+                {
+                    handle.Set();
+                }
             }
         }
 
@@ -106,6 +112,7 @@ namespace zenvoRia.Common
         {
             contract = default;
             var handle = FileLockHandle;
+            var locked = false;
 
             try
             {
@@ -118,7 +125,8 @@ namespace zenvoRia.Common
                 }
 
                 // wait until we can acquire the lock (immediately, should be always obtained!)
-                if (!handle.WaitOne(TimeSpan.FromSeconds(3)))
+                locked = handle.WaitOne(TimeSpan.FromSeconds(3));
+                if (!locked)
                 {
                     log?.Info($"Failed to obtain a file lock for the service-config file '{path}'.");
                     return false;
@@ -136,7 +144,11 @@ namespace zenvoRia.Common
             }
             finally
             {
-                handle.Set();
+                // Only a taken lock is handed on; a failed wait leaves the holder's exclusion alone.
+                if (locked)
+                {
+                    handle.Set();
+                }
             }
         }
 

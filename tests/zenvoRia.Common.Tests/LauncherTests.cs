@@ -3,6 +3,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Threading;
+using System.Threading.Tasks;
 using DentalConfig;
 using Xunit;
 using zenvoRia.Model;
@@ -147,9 +148,47 @@ namespace zenvoRia.Common.Tests
         }
 
         [Fact]
+        public void AFailedWaitForTheStorageLockLeavesItWithItsHolder()
+        {
+            var storage = ZenvoRiaStorage.Instance;
+            storage.WriteLocalConnectorInfoAsync(new ZenvoRiaInfo { ProcessId = 42 }, _infoDir).Wait();
+            // A FIFO as the info file: a read of it holds the lock until something writes to it.
+            var heldDir = Path.Combine(_root, "held");
+            Directory.CreateDirectory(heldDir);
+            var fifo = Path.Combine(heldDir, "zenvoria.info");
+            Process.Start("mkfifo", new[] { fifo }).WaitForExit();
+            ZenvoRiaInfo heldInfo = null;
+            var holder = Task.Run(() => storage.TryReadLocalConnectorInfo(heldDir, out heldInfo));
+            Thread.Sleep(1000);
+            try
+            {
+                // A missing file, a read that times out and a write that times out each leave the
+                // lock with its holder.
+                Assert.False(storage.TryReadLocalConnectorInfo(Path.Combine(_root, "missing"), out _));
+                Assert.False(storage.TryReadLocalConnectorInfo(_infoDir, out _));
+                storage.WriteLocalConnectorConfigAsync(new ZenvoRiaConfig(), _infoDir).Wait();
+                Assert.False(File.Exists(Path.Combine(_infoDir, "zenvoria.config")));
+                Assert.False(storage.TryReadLocalConnectorInfo(_infoDir, out _));
+            }
+            finally
+            {
+                // A shell writes it, as a writer of .NET's own would take a file lock of its own.
+                Process.Start("sh", new[] { "-c", "echo '{\"ProcessId\":7}' > \"$0\"", fifo }).WaitForExit();
+            }
+
+            Assert.True(holder.Result);
+            Assert.Equal(7, heldInfo.ProcessId);
+            Assert.True(storage.TryReadLocalConnectorInfo(_infoDir, out var info));
+            Assert.Equal(42, info.ProcessId);
+        }
+
+        [Fact]
         public void AHeldMutexIsRefusedToAnotherUntilReleased()
         {
             var name = "zenvoRia.Tests." + Guid.NewGuid().ToString("N");
+            // Another caller's handle on the name keeps the mutex alive, so closing a handle alone
+            // doesn't give up its ownership.
+            using var opened = new Mutex(false, name);
             Mutex held = null;
             Assert.True(GarnoTroMutexHandler.GetMutex(name, ref held));
 
