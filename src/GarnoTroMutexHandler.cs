@@ -31,7 +31,8 @@ namespace zenvoRia.Common
                 if (!haveMutex)
                 {
                     _logger.Debug("WaitOne for mutex " + mutexName + " failed");
-                    ReleaseMutex(ref mutex);
+                    mutex.Dispose();
+                    mutex = null;
                     return false;
                 }
 
@@ -48,10 +49,12 @@ namespace zenvoRia.Common
         }
 
         /// <summary>
-        /// Accepts a null reference and always leaves it null.
+        /// Gives up the ownership that GetMutex took, on the thread that took it, before the handle
+        /// is closed. Accepts a null reference and always leaves it null.
         /// </summary>
         public static void ReleaseMutex(ref Mutex mutex)
         {
+            mutex?.ReleaseMutex();
             mutex?.Dispose();
             mutex = null;
         }
