@@ -110,10 +110,10 @@ namespace zenvoRia.Common
 
         public static Uri CreateServiceAddress(GarnoTroEndpointType endpointType, ZenvoRiaConfig config = null, ZenvoRiaInfo info = null)
         {
-            // The port comes from the config first and falls back to the port in the connector
-            // info. A config port of 0 still wins over the info port.
+            // The port comes from the connector info first, as the binding type does, and falls
+            // back to the port in the config.
             var uriScheme = GetEffectiveBindingType(config, info) == GarnoTroBindingType.NetTcp ? Uri.UriSchemeNetTcp : Uri.UriSchemeNetPipe;
-            return CreateServiceAddress(endpointType, uriScheme, config?.NetTcpPort ?? info?.ServicePort);
+            return CreateServiceAddress(endpointType, uriScheme, info?.ServicePort ?? config?.NetTcpPort);
         }
 
         /// <summary>

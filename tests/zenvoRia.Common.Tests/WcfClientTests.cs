@@ -55,11 +55,12 @@ namespace zenvoRia.Common.Tests
             var pipeBinding = Assert.IsType<NetNamedPipeBinding>(ZenvoRiaConfig.CreateBinding(GarnoTroEndpointType.ZenvoRia, tcpConfig, pipeInfo));
             Assert.Equal("FileTransferNetNamedPipeBinding", pipeBinding.Name);
 
-            // The config's port wins over the info's; the info's port serves without a config.
+            // The info's port wins over the config's, even over a fresh config's port 0; the
+            // config's port serves when the info has none.
             var tcpInfo = new ZenvoRiaInfo { BindingType = GarnoTroBindingType.NetTcp, ServicePort = 7000 };
-            Assert.Equal(new Uri("net.tcp://localhost:9000/ZenvoRia/Transfer"), ZenvoRiaConfig.CreateServiceAddress(GarnoTroEndpointType.ZenvoRia, tcpConfig, tcpInfo));
-            Assert.Equal(new Uri("net.tcp://localhost:7000/ZenvoRia/"), ZenvoRiaConfig.CreateServiceAddress(GarnoTroEndpointType.Base, info: tcpInfo));
-            Assert.Equal(new Uri("net.tcp://localhost/ZenvoRia/Transfer"), ZenvoRiaConfig.CreateServiceAddress(GarnoTroEndpointType.ZenvoRia, new ZenvoRiaConfig { DesiredBindingType = GarnoTroBindingType.NetTcp }, tcpInfo));
+            Assert.Equal(new Uri("net.tcp://localhost:7000/ZenvoRia/Transfer"), ZenvoRiaConfig.CreateServiceAddress(GarnoTroEndpointType.ZenvoRia, tcpConfig, tcpInfo));
+            Assert.Equal(new Uri("net.tcp://localhost:7000/ZenvoRia/"), ZenvoRiaConfig.CreateServiceAddress(GarnoTroEndpointType.Base, new ZenvoRiaConfig { NetTcpPort = 0 }, tcpInfo));
+            Assert.Equal(new Uri("net.tcp://localhost:9000/ZenvoRia/Transfer"), ZenvoRiaConfig.CreateServiceAddress(GarnoTroEndpointType.ZenvoRia, tcpConfig, new ZenvoRiaInfo { BindingType = GarnoTroBindingType.NetTcp }));
 
             var tcpBinding = Assert.IsType<NetTcpBinding>(ZenvoRiaConfig.CreateBinding(GarnoTroEndpointType.Share3DPreview, tcpConfig));
             Assert.Equal("Share3DPreviewUploadWrapperNetTcpBinding", tcpBinding.Name);
