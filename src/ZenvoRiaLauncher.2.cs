@@ -179,7 +179,16 @@ namespace zenvoRia.Common
                 }
                 catch (Exception e)
                 {
-                    _logger.Error($"Failed to close Process {p.ProcessName} {p.Id} {p.MainModule.FileName}{Environment.NewLine}{e}");
+                    string path = null;
+                    try
+                    {
+                        path = p.MainModule.FileName;
+                    }
+                    catch (Exception)
+                    {
+                        // An exited process has no module left to name.
+                    }
+                    _logger.Error($"Failed to close Process {p.ProcessName} {p.Id} {path}{Environment.NewLine}{e}");
                     success = false;
                 }
             }

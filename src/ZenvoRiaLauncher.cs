@@ -204,8 +204,9 @@ namespace zenvoRia.Common
         }
 
         /// <summary>
-        /// Matches by process name only, wherever the executable lives. On any failure it reports
-        /// the error and returns an empty list, which start-up treats as no instance running.
+        /// Matches by process name only, wherever the executable lives. A process whose path can't
+        /// be read is listed with a null path. On any other failure it reports the error and returns
+        /// an empty list, which start-up treats as no instance running.
         /// </summary>
         public static List<RunningConnectorInstance> GetZenvoRiaInstancesCurrentlyRunning()
         {
@@ -213,7 +214,7 @@ namespace zenvoRia.Common
             {
                 return Process.GetProcessesByName("zenvoRia").Select(p => new RunningConnectorInstance()
                 {
-                    Path = p.MainModule?.FileName,
+                    Path = GetMainModulePath(p),
                     Process = p,
                     ProcessId = p.Id
                 }).ToList();
@@ -223,6 +224,22 @@ namespace zenvoRia.Common
                 DentalConfig.ErrorReporting.HandleException(e);
                 _logger.Error("Failed to get other running zenvoRia instances", e);
                 return new List<RunningConnectorInstance>();
+            }
+        }
+
+        /// <summary>
+        /// Null when the process's main module can't be read, for example when access is denied or
+        /// the process has exited.
+        /// </summary>
+        private static string GetMainModulePath(Process process)
+        {
+            try
+            {
+                return process.MainModule?.FileName;
+            }
+            catch (Exception)
+            {
+                return null;
             }
         }
 
@@ -254,7 +271,7 @@ namespace zenvoRia.Common
                 }
                 catch (Exception e)
                 {
-                    _logger.Error($"{_traceStr}Failed to close Process {process.ProcessName} {process.Id} {process.MainModule.FileName}{Environment.NewLine}{e}");
+                    _logger.Error($"{_traceStr}Failed to close Process {process.ProcessName} {process.Id} {GetMainModulePath(process)}{Environment.NewLine}{e}");
                     success = false;
                 }
             }
