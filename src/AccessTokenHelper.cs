@@ -1,9 +1,6 @@
 using Microsoft.IdentityModel.JsonWebTokens;
 using System;
 using System.Linq;
-using System.Runtime;
-using System.Text.Json;
-using System.Text.Json.Serialization;
 
 namespace zenvoRia.Common
 {

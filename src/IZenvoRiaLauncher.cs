@@ -1,7 +1,4 @@
 using System;
-using Welnodor.ThirdPartyConnector.Common.Wcf;
-using zenvoRia.Common.Model;
-using zenvoRia.Model;
 
 namespace zenvoRia.Common
 {

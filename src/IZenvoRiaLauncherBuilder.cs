@@ -1,6 +1,4 @@
 using System;
-using Welnodor.ThirdPartyConnector.Common.Wcf;
-using log4net.Core;
 using zenvoRia.Model;
 
 namespace zenvoRia.Common

@@ -1,8 +1,6 @@
 using System;
 using System.Runtime.InteropServices;
 using System.ServiceModel;
-using System.ServiceModel.Channels;
-using System.Text.Json;
 using System.Text.Json.Serialization;
 using System.Xml;
 

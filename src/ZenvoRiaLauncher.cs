@@ -1,7 +1,5 @@
-using DentalConfig;
 using DentalConfig.Utils;
 using EnumerableExtensions;
-using Welnodor.ThirdPartyConnector.Common.Wcf;
 using log4net;
 using System;
 using System.Collections.Generic;

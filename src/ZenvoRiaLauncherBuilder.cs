@@ -1,6 +1,5 @@
 using System;
 using zenvoRia.Model;
-using Welnodor.ThirdPartyConnector.Common.Wcf;
 
 namespace zenvoRia.Common
 {

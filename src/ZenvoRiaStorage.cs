@@ -1,5 +1,4 @@
 using System.Threading.Tasks;
-using Welnodor.ThirdPartyConnector.Common.Wcf;
 using log4net;
 using zenvoRia.Model;
 

@@ -1,5 +1,4 @@
 using log4net;
-using log4net.Config;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -7,7 +6,6 @@ using System.Globalization;
 using System.IO;
 using System.Text.RegularExpressions;
 using System.Threading;
-using zenvoRia.Common;
 using DentalConfig;
 using DentalConfig.Utils;
 

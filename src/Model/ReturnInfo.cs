@@ -1,5 +1,3 @@
-using System.Xml.Serialization;
-
 namespace zenvoRia.Common.Model
 {
     [welnodor.GenerateXmlSerializerInclude]

@@ -1,6 +1,5 @@
 // Plain stand-in for System.ServiceModel.NetNamedPipeBinding: its package is not served, and named
 // pipes are a Windows transport. It holds the settings that a caller gives it; it opens no channel.
-using System;
 using System.ServiceModel.Channels;
 using System.Xml;
 

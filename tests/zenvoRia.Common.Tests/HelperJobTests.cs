@@ -3,7 +3,6 @@ using System.IO;
 using System.Text;
 using System.Text.Json;
 using Xunit;
-using zenvoRia.Common;
 using zenvoRia.Common.Model;
 
 namespace zenvoRia.Common.Tests

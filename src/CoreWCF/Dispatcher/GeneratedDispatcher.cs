@@ -1,8 +1,5 @@
 using System;
-using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
-using CoreWCF;
-using CoreWCF.Dispatcher;
 
 namespace CoreWCF.Dispatcher {
     /// <summary>
