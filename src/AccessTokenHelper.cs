@@ -28,7 +28,7 @@ namespace zenvoRia.Common
                     return emailClaim.Value;
 
                 // Fall back to subject if email not found
-                return jwtToken?.Subject;
+                return jwtToken.Subject;
             }
             catch (Exception)
             {

@@ -11,12 +11,12 @@ namespace zenvoRia.Common
     /// </summary>
     public class BannerNotificationWatcher : IDisposable
     {
+        private static readonly ILog _logger = log4net.LogManager.GetLogger(typeof(BannerNotificationWatcher));
+
         /// <summary>
         /// Raised with the file's full path. It can fire more than once for one file, since both
         /// Created and Changed raise it.
         /// </summary>
-        private static readonly ILog _logger = log4net.LogManager.GetLogger(typeof(BannerNotificationWatcher));
-
         public event EventHandler<string>? BannerNotificationReceived;
         public event EventHandler<string>? BannerNotificationRemoved;
 
@@ -118,7 +118,7 @@ namespace zenvoRia.Common
             if (sender is not FileSystemWatcher watcher)
                 return;
 
-            // If nitfications were renamed, handle it similar to a removal and addition.
+            // If notifications were renamed, handle it similar to a removal and addition.
             if (FileSystemName.MatchesSimpleExpression(watcher.Filter.AsSpan(), e.OldName.AsSpan(), ignoreCase: true))
                 RemoveNotificationEvent(e.OldFullPath);
 

@@ -8,7 +8,7 @@ using log4net;
 
 namespace zenvoRia.Common
 {
-    //Note: The lock-handle cannot not be disposed as it's a singleton class
+    //Note: The lock-handle cannot be disposed as it's a singleton class
     //      Assumption: There will never be more than 1 instance running at a time
     //      Assumption: After the process is replaced, the lock will be also removed
 

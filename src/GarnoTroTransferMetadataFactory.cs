@@ -7,7 +7,7 @@ namespace zenvoRia.Common
 {
     public class GarnoTroTransferMetadataFactory
     {
-        private static object _dataTimeLockObject = new object();
+        private static object _dateTimeLockObject = new object();
         /// <summary>
         /// Starts a new thread with a fresh GUID, directed to the partner.
         /// </summary>
@@ -60,7 +60,7 @@ namespace zenvoRia.Common
         {
             var time = DateTime.MinValue;
 
-            lock (_dataTimeLockObject)
+            lock (_dateTimeLockObject)
             {
                 Thread.Sleep(2);
                 time = DateTime.UtcNow;

@@ -340,29 +340,28 @@ namespace zenvoRia.Common
         /// </summary>
         private void AwaitServiceInfo(DateTime deadline, IEnumerable<int> processIds, out ZenvoRiaInfo serviceInfo)
         {
-            var process = _connectorStorage.LoadOrCreateLocalConfig(_configDir);
-            if(process.EffectiveBindingType == GarnoTroBindingType.NetNamedPipe)
+            var config = _connectorStorage.LoadOrCreateLocalConfig(_configDir);
+            if(config.EffectiveBindingType == GarnoTroBindingType.NetNamedPipe)
             {
                 serviceInfo = new ZenvoRiaInfo() { BindingType = GarnoTroBindingType.NetNamedPipe };
                 return;
             }
 
 
-            ZenvoRiaInfo localserviceInfo = default;
             do
             {
-                var result = _connectorStorage.TryReadLocalConnectorInfo(_configDir, _logger, out localserviceInfo);
+                var result = _connectorStorage.TryReadLocalConnectorInfo(_configDir, _logger, out var localServiceInfo);
                 if (!result)
                 {
                     _logger.Warn(_traceStr + "Failed to read the service-info file.");
                 }
-                else if (!localserviceInfo.ProcessId.HasValue || !processIds.Contains(localserviceInfo.ProcessId.GetValueOrDefault(-1)))
+                else if (!localServiceInfo.ProcessId.HasValue || !processIds.Contains(localServiceInfo.ProcessId.GetValueOrDefault(-1)))
                 {
                     _logger.Warn(_traceStr + "The ZenvoRia process ids do not match, the service did not write its current configuration yet.");
                 }
                 else
                 {
-                    serviceInfo = localserviceInfo;
+                    serviceInfo = localServiceInfo;
                     return;
                 }
 

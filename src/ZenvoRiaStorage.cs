@@ -34,7 +34,7 @@ namespace zenvoRia.Common
                 var settings = new DentalShareSettings();
                 DentalConfig.ApplicationSettingsProviderBase.LoadOrUpdateApplicationSettings(DentalConfig.ConfigBase.ApplicationSettings.ConfigDir + "\\defaultsettings-DentalShare.xml", settings, "DentalShareSettings");
                 DentalConfig.ApplicationSettingsProviderBase.LoadOrUpdateApplicationSettings(DentalConfig.ConfigBase.ApplicationSettings.ConfigDir + "\\settings-DentalShare.xml", settings, "DentalShareSettings");
-                return settings?.garnoTroConfigDir;
+                return settings.garnoTroConfigDir;
             }
             catch
             {

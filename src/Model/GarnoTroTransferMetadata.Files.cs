@@ -53,10 +53,9 @@ namespace zenvoRia.Common.Model
 
             // Only the full 17-digit form parses against this format, so a 14-digit match still
             // returns false here.
-            var format = CreationDateFormat;
             // AssumeUniversal with AdjustToUniversal keeps the parsed value in UTC, matching the
             // value written by Save.
-            return DateTime.TryParseExact(dateStr, format, CultureInfo.InvariantCulture,
+            return DateTime.TryParseExact(dateStr, CreationDateFormat, CultureInfo.InvariantCulture,
                                           DateTimeStyles.AssumeUniversal | DateTimeStyles.AdjustToUniversal,
                                           out creationDate);
         }
@@ -83,7 +82,7 @@ namespace zenvoRia.Common.Model
 
             var serializer = new System.Xml.Serialization.XmlSerializer(typeof(GarnoTroTransferMetadata));
 
-            GarnoTroTransferMetadata md = null;    // bad code smell, but that's how it's implemented, nut fixable here without change to interface
+            GarnoTroTransferMetadata md = null;    // bad code smell, but that's how it's implemented, not fixable here without change to interface
 
             bool success = false;
             int tries = 0;
@@ -122,10 +121,9 @@ namespace zenvoRia.Common.Model
             }
 
             var fileName = Path.GetFileName(fullFileName);
-            var dt = DateTime.MinValue;
             // A name without a parsable date falls back to the load time, so such files sort as
             // newest.
-            if (!TryExtractCreationDate(fileName, out dt))
+            if (!TryExtractCreationDate(fileName, out var dt))
                 dt = DateTime.UtcNow;
 
             md.CreationDateUtc = dt;
@@ -142,8 +140,6 @@ namespace zenvoRia.Common.Model
             {
                 Debugger.Break();
             }
-
-            OpResult<string> res = new OpResult<string>();
 
             string fullFileName = null;
 
@@ -164,7 +160,7 @@ namespace zenvoRia.Common.Model
                     serializer.Serialize(fileOutputStream, this);
 
                 this.FullFileName = fullFileName;
-                res = OpResult.FromSuccess(fullFileName);
+                return OpResult.FromSuccess(fullFileName);
             }
             catch (Exception exc)
             {
@@ -174,7 +170,6 @@ namespace zenvoRia.Common.Model
                        (new Exception(string.Format("An error occurred why storing transfer" +
                                                     "metadata to file {0}", fullFileName), exc));
             }
-            return res;
         }
     }
 }
