@@ -7,7 +7,7 @@ using Xunit;
 namespace zenvoRia.Common.Tests
 {
     /// <summary>
-    /// Job 6: banner notification files written by one application and watched by another.
+    /// Banner notification files written by one application and watched by another.
     /// </summary>
     public class BannerNotificationTests : IDisposable
     {

@@ -9,7 +9,7 @@ using zenvoRia.Model;
 namespace zenvoRia.Common.Tests
 {
     /// <summary>
-    /// Job 5: the invokers that the library registers when it loads, invoked on a service of the test's own.
+    /// The invokers that the library registers when it loads, invoked on a service of the test's own.
     /// </summary>
     public class DispatcherTests
     {

@@ -10,8 +10,9 @@ using zenvoRia.Model;
 namespace zenvoRia.Common.Tests
 {
     /// <summary>
-    /// Jobs 1 to 3 and 12 as a caller joins them: the builder, ZenvoRiaStorage.Instance and the
-    /// stand-in connector, which each test gives a settings folder of its own.
+    /// The launcher, the storage and the mutex as a caller joins them: the builder,
+    /// ZenvoRiaStorage.Instance and the stand-in connector, which each test gives a settings folder
+    /// of its own.
     /// </summary>
     public class LauncherTests : IDisposable
     {

@@ -6,7 +6,7 @@ using Xunit;
 namespace zenvoRia.Common.Tests
 {
     /// <summary>
-    /// Job 13: the pairing-wizard flags, in a store folder of the test's own.
+    /// The pairing-wizard flags, in a store folder of the test's own.
     /// </summary>
     public class RegistryEditorTests : IDisposable
     {

@@ -7,7 +7,7 @@ using zenvoRia.Common.Model;
 namespace zenvoRia.Common.Tests
 {
     /// <summary>
-    /// Job 7: the transfer metadata of a case conversation, created, saved and loaded.
+    /// The transfer metadata of a case conversation, created, saved and loaded.
     /// </summary>
     public class TransferMetadataTests : IDisposable
     {

@@ -9,7 +9,7 @@ using Xunit;
 namespace zenvoRia.Common.Tests
 {
     /// <summary>
-    /// Job 4: the client binding and address that ZenvoRiaConfig builds for a connector endpoint.
+    /// The client binding and address that ZenvoRiaConfig builds for a connector endpoint.
     /// </summary>
     public class WcfClientTests
     {

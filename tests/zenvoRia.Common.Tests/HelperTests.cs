@@ -7,7 +7,7 @@ using zenvoRia.Common.Model;
 
 namespace zenvoRia.Common.Tests
 {
-    public class HelperJobTests
+    public class HelperTests
     {
         [Fact]
         public void PreviewMetadataHashesRealFilesAndRefusesMissingOnes()
